@@ -61,7 +61,7 @@ public class FileLoader : MonoBehaviour {
 	private Dictionary<string, Dictionary<string, string>> MessagesDict = 
 		new Dictionary<string, Dictionary<string, string>>();
 	/// <summary>
-	/// Maps a country id to a map from language code to country name, filled the same way as
+	/// Maps a language code to a map from country id to country name, filled the same way as
 	/// MessagesDict.
 	/// </summary>
 	public Dictionary<string, Dictionary<string, string>> CountryNameDict = 

@@ -682,9 +682,9 @@ public class swipeCamera3 : MonoBehaviour {
 			Vector3 rotationCameraZoomTarget = new Vector3 (cord_rot_x, cord_rot_y, 0);
 
 			GameController statsToLogics = GameController_go.GetComponent<GameController> ();
-			// Appends an unterminated record that ends with a comma: the place id plus the pin's y
-			// and x euler angles under lat and lon.
-			statsToLogics.stringToPPStats = statsToLogics.stringToPPStats + "{\"id\":\""+  randPlace_pd.idString_short + "\",\"lat\":" + hitPoint_q.eulerAngles.y.ToString () + ",\"lon\":"+ hitPoint_q.eulerAngles.x.ToString () + "," ;
+			// Appends an unterminated record that ends with a comma: the place id plus the pin's x
+			// and y euler angles under lat and lon.
+			statsToLogics.stringToPPStats = statsToLogics.stringToPPStats + "{\"id\":\""+  randPlace_pd.idString_short + "\",\"lat\":" + hitPoint_q.eulerAngles.x.ToString () + ",\"lon\":"+ hitPoint_q.eulerAngles.y.ToString () + "," ;
 
 
 			FileLoader_go.GetComponent<FileLoader> ().CreateOnePointerPin (randCity_pd);
