@@ -144,8 +144,9 @@ namespace UnityEngine
 		{
 			Vector3 f = forward.normalized;
 			if (f == Vector3.zero) return identity;
-			Vector3 r = Vector3.Cross(upwards, f);
-			if (r.sqrMagnitude < 1e-12f) return FromToRotation(Vector3.forward, f);
+			// Where up (nearly) lies along forward, the roll is taken from the turn from z.
+			Vector3 r = Vector3.Cross(upwards.normalized, f);
+			if (r.sqrMagnitude < 1e-6f) return FromToRotation(Vector3.forward, f);
 			r = r.normalized;
 			Vector3 u = Vector3.Cross(f, r);
 			return FromBasis(r, u, f);
