@@ -176,6 +176,10 @@ public class JobTests : GameTest
 		Near(-80, camera.localPosition.z, 0.01f);
 		Do("call MainCamera CameraZoomToggle", "wait 1");
 		Near(-130, camera.localPosition.z, 0.01f);
+
+		Do("mouse 700 300", "release", "call MainCamera CameraZoomToggle", "wait 1");
+		Near(-80, camera.localPosition.z, 0.01f);
+		Assert.True(AngleBetween(-camera.forward, Host.Find("HitPoint").transform.position) < 1);
 	}
 
 	[Fact]
@@ -350,8 +354,10 @@ public class JobTests : GameTest
 		{
 			Play();
 			for (int i = 0; i < 5; i++) { ShootAtPlace(); Continue(); }
+			Assert.True(System.Threading.SpinWait.SpinUntil(server.Pending, 10000));
 			using var client = server.AcceptTcpClient();
 			var stream = client.GetStream();
+			stream.ReadTimeout = 10000;
 			var request = new StringBuilder();
 			var buffer = new byte[65536];
 			while (!request.ToString().Contains("json=")) request.Append(Encoding.UTF8.GetString(buffer, 0, stream.Read(buffer)));

@@ -163,10 +163,7 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
 		public Vector3 forward => rotation * Vector3.forward;
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
 		// Stands in for the scene file: a child missing on the path is made.
@@ -215,7 +212,7 @@ namespace UnityEngine
 
 	public class RectTransform : Transform
 	{
-		public Vector2 offsetMin, offsetMax;
+		public Vector2 offsetMin;
 	}
 
 	public class Behaviour : Component
@@ -270,10 +267,6 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName)
 		{
 			foreach (var c in Engine.coroutines) if (c.owner == (object)this && c.methodName == methodName) c.done = true;
-		}
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (var c in Engine.coroutines) if (c.owner == (object)this && c.routine == routine) c.done = true;
 		}
 		public void StopAllCoroutines()
 		{
