@@ -25,6 +25,8 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("LC_MESSAGES", null);
 		Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
 		Application.isMobilePlatform = false;
+		// The stats the game posts go to a closed local port, never out of this machine.
+		System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy("http://127.0.0.1:9");
 		Console.SetOut(console);
 		Start();
 	}
