@@ -28,6 +28,7 @@ public abstract class GameTest : IDisposable
 		// The stats the game posts go to a closed local port, never out of this machine.
 		System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy("http://127.0.0.1:9");
 		Console.SetOut(console);
+		Engine.Errors.Clear();
 		Start();
 	}
 

@@ -332,7 +332,7 @@ namespace UnityEngine
 		public static void Clear()
 		{
 			foreach (var go in objects.Where(o => o.transform.parent is null).ToList()) DestroyNow(go);
-			objects.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroy.Clear(); Errors.Clear();
+			objects.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroy.Clear();
 			Time.now = 0; Time.deltaTime = 0; Time.frameCount = 0;
 			Input.Reset();
 			PlayerPrefs.Reload();
