@@ -70,7 +70,7 @@ public static class Host
 			if (m == null) continue;
 			object[] args = arg == null ? null : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
 			try { m.Invoke(script, args); }
-			catch (System.Reflection.TargetInvocationException e) { Engine.Errors.Add(e.InnerException); Console.Error.WriteLine(e.InnerException); }
+			catch (System.Reflection.TargetInvocationException e) { Engine.Report(e); }
 			return "";
 		}
 		return "no method " + method + " on " + go.name + "\n";

@@ -132,10 +132,7 @@ namespace UnityEngine
 		}
 	}
 
-	public abstract class Collider : Component
-	{
-		public bool enabled = true;
-	}
+	public abstract class Collider : Component { }
 
 	public class SphereCollider : Collider
 	{
@@ -160,7 +157,7 @@ namespace UnityEngine
 			bool found = false;
 			foreach (var go in Engine.objects)
 			{
-				if (!go.activeInHierarchy || !go.TryGetComponent(out SphereCollider s) || !s.enabled) continue;
+				if (!go.activeInHierarchy || !go.TryGetComponent(out SphereCollider s)) continue;
 				Vector3 c = go.transform.position + go.transform.rotation * s.center;
 				Vector3 oc = ray.origin - c;
 				float b = Vector3.Dot(oc, ray.direction), disc = b * b - (oc.sqrMagnitude - s.radius * s.radius);
@@ -191,7 +188,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
 		Material[] sharedMats = { new Material() };

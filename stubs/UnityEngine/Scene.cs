@@ -4,7 +4,8 @@
 // Transform.Find makes a child that is missing, and GetComponent<T> adds a component that is
 // missing (running its Awake), so the paths the scripts look up exist.
 // Stand-in-only calls, for the host and the tests: Engine.Step runs one frame, Engine.Clear empties
-// the scene, Engine.Objects lists every object, Engine.Errors holds what the scripts threw.
+// the scene, Engine.Objects lists every object, Engine.Errors holds what the scripts threw and
+// Engine.Report adds to it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -31,7 +32,7 @@ namespace UnityEngine
 			var go = Engine.Clone((GameObject)original);
 			go.transform.position = position;
 			go.transform.rotation = rotation;
-			Engine.Activate(go, ((GameObject)original).activeSelf);
+			if (((GameObject)original).activeSelf) go.SetActive(true);
 			return go;
 		}
 
@@ -49,7 +50,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public override bool Equals(object o) => o is Object other && this == other;
 		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-		public override string ToString() => name;
 	}
 
 	public sealed class GameObject : Object
@@ -59,7 +59,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public Transform transform { get; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -104,7 +103,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		public void SendMessage(string methodName) => SendMessage(methodName, null);
 		public void SendMessage(string methodName, object value)
 		{
 			if (!activeInHierarchy) return;
@@ -123,10 +121,8 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
-		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 		public bool TryGetComponent<T>(out T component) where T : Component => gameObject.TryGetComponent(out component);
-		public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
 	}
 
 	public class Transform : Component, IEnumerable
@@ -217,17 +213,7 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		bool enabledFlag = true;
-		public bool enabled
-		{
-			get => enabledFlag;
-			set
-			{
-				if (enabledFlag == value) return;
-				enabledFlag = value;
-				if (this is MonoBehaviour b && gameObject.activeInHierarchy && b.awoken) Engine.Call(b, value ? "OnEnable" : "OnDisable");
-			}
-		}
+		public bool enabled = true;
 		public bool isActiveAndEnabled => enabled && !destroyed && gameObject.activeInHierarchy;
 	}
 
@@ -293,18 +279,10 @@ namespace UnityEngine
 		public static IReadOnlyList<GameObject> Objects => objects;
 		public static readonly List<Exception> Errors = new List<Exception>();
 
-		static Engine() { UseInvariantCulture(); }
-
-		static void UseInvariantCulture()
-		{
-			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
-			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-		}
-
 		/// <summary>Runs one frame: Starts, FixedUpdates, Updates, coroutines, then destroys.</summary>
 		public static void Step(float deltaTime)
 		{
-			UseInvariantCulture();
+			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 			Time.deltaTime = deltaTime;
 			Time.now += deltaTime;
 			Time.frameCount++;
@@ -339,7 +317,8 @@ namespace UnityEngine
 			Application.Reset();
 		}
 
-		internal static void Report(Exception e)
+		/// <summary>Keeps and prints what a script threw, as Unity logs it and goes on.</summary>
+		public static void Report(Exception e)
 		{
 			if (e is TargetInvocationException t && t.InnerException != null) e = t.InnerException;
 			Errors.Add(e);
@@ -369,11 +348,7 @@ namespace UnityEngine
 			var ms = Methods(b.GetType(), name);
 			var m = ms.FirstOrDefault(x => x.GetParameters().Length == (hasValue && value != null ? 1 : 0)) ?? ms.FirstOrDefault();
 			if (m == null) return false;
-			try
-			{
-				object result = m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { value });
-				if (result is IEnumerator e) StartCoroutine(b, e, null);
-			}
+			try { m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { value }); }
 			catch (Exception e) { Report(e); }
 			return true;
 		}
@@ -406,11 +381,6 @@ namespace UnityEngine
 			}
 			foreach (var child in go.transform.children.ToList())
 				if (child.gameObject.activeFlag) ActivationChanged(child.gameObject, active);
-		}
-
-		internal static void Activate(GameObject go, bool active)
-		{
-			if (active) { go.activeFlag = true; ActivationChanged(go, true); }
 		}
 
 		// A copy of the object, its children and its components' field values, as a new inactive
@@ -531,7 +501,6 @@ namespace UnityEngine
 			{
 				case WaitForSeconds _: return Time.now >= c.resumeAt - 1e-6;
 				case WWW w: return w.isDone;
-				case Coroutine other: return other.done;
 				default: return Time.frameCount > c.yieldFrame;
 			}
 		}
