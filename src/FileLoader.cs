@@ -603,8 +603,8 @@ public class FileLoader : MonoBehaviour {
 			string _placeName = places[i].ToString();
 			string _countryID = N["places"][places[i]]["country"].Value.ToString();
 			string _authorID = N["places"][places[i]]["author"].Value.ToString();
-			float _latitude = float.Parse(N["places"][places[i]]["lat"].Value.ToString());
-			float _longitude = float.Parse(N["places"][places[i]]["lon"].Value.ToString());
+			float _latitude = float.Parse(N["places"][places[i]]["lat"].Value.ToString(), System.Globalization.CultureInfo.InvariantCulture);
+			float _longitude = float.Parse(N["places"][places[i]]["lon"].Value.ToString(), System.Globalization.CultureInfo.InvariantCulture);
 
 			PlaceData tempPlaceData = new PlaceData(_placeName, _countryID, _latitude, _longitude, _authorID);
 			PlacesDict.Add(_placeName, tempPlaceData);

@@ -94,6 +94,7 @@ public class GUImanager_script : MonoBehaviour
     float[] fpsTAB = new float[20];
     public bool bordersVisible = false;
     private bool bordersChange = false;
+    private Coroutine bordersFade;
 	[Space(10)]public GameObject bordersSphere;
     [Header("Category Textures")]
     public Texture2D[] forGal_capitols = new Texture2D[4];
@@ -381,11 +382,11 @@ public class GUImanager_script : MonoBehaviour
         // Turning borders on also spends one highlight charge and needs at least one.
         if (!bordersChange)
         {
-            bordersChange = true;
             if (!bordersVisible)
             {
                 if (GameController_go.GetComponent<GameController>().bordersHighlightCount >= 1)
                 {
+                    bordersChange = true;
                     TurnOnBorders();
                     GameController_go.GetComponent<GameController>().bordersHighlightCount--;
                     UpdateBordersCountGUI();
@@ -406,7 +407,7 @@ public class GUImanager_script : MonoBehaviour
         bordersChange = true;
         TurnOnBorders();
         StopCoroutine("BordersVisibleFor");
-        StartCoroutine(BordersVisibleFor(3f));
+        StartCoroutine("BordersVisibleFor", 3f);
     }
 
     IEnumerator RunBordersFadeToYellow(float fadeTime, bool targetYellow)
@@ -445,16 +446,16 @@ public class GUImanager_script : MonoBehaviour
     }
     public void TurnOnBorders()
     {
-        StopCoroutine("RunBordersFadeToYellow");
+        if (bordersFade != null) StopCoroutine(bordersFade);
         bordersVisible = true;
-        StartCoroutine(RunBordersFadeToYellow(0.5f, true));
+        bordersFade = StartCoroutine(RunBordersFadeToYellow(0.5f, true));
     }
 
     public void TurnOffBorders()
     {
-        StopCoroutine("RunBordersFadeToYellow");
+        if (bordersFade != null) StopCoroutine(bordersFade);
         bordersVisible = false;
-        StartCoroutine(RunBordersFadeToYellow(1f, false));
+        bordersFade = StartCoroutine(RunBordersFadeToYellow(1f, false));
     }
 
     //used in GameController to Get() level of difficulty
@@ -1797,12 +1798,12 @@ public class GUImanager_script : MonoBehaviour
 		if (CityDataForGUI.themesIcon == "icon-football") {
 			PlacePhoto = footballTexture;
 		} else {
-			StartCoroutine (LoadPlacePhotoFromSAssets (GetStreamingAssetsPath () + "/pic/" + CityDataForGUI.placeId + ".jpg"));
+			StartCoroutine ("LoadPlacePhotoFromSAssets", GetStreamingAssetsPath () + "/pic/" + CityDataForGUI.placeId + ".jpg");
 		}
         if (FileLoader_go.GetComponent<FileLoader>().PlacesDict[CityDataForGUI.placeId].countryId != "-")
         {
             StopCoroutine("LoadFlagFromSAssets");
-            StartCoroutine(LoadFlagFromSAssets(GetStreamingAssetsPath() + "/result-flags/" + FileLoader_go.GetComponent<FileLoader>().PlacesDict[CityDataForGUI.placeId].countryId + ".png"));
+            StartCoroutine("LoadFlagFromSAssets", GetStreamingAssetsPath() + "/result-flags/" + FileLoader_go.GetComponent<FileLoader>().PlacesDict[CityDataForGUI.placeId].countryId + ".png");
         }
         else
         {
@@ -1852,22 +1853,10 @@ public class GUImanager_script : MonoBehaviour
 		// The background panel hides on close, failure, leaving the app, or opening. A loaded
 		// interstitial is shown at once.
 		AdMobPlugin.InterstitialLoaded += HandleInterstitialLoaded;
-		AdMobPlugin.InterstitialClosed += () => {
-			HideAdvBackGroundPanel();
-		};
-
-		AdMobPlugin.InterstitialFailedToLoad += () => {
-			HideAdvBackGroundPanel();
-		};
-		AdMobPlugin.InterstitialLeftApplication += () =>{
-			HideAdvBackGroundPanel();
-		};
-
-		AdMobPlugin.InterstitialOpened += () => {
-			HideAdvBackGroundPanel();
-		};
-
-		AdMobPlugin.InterstitialLoaded += HandleInterstitialLoaded;
+		AdMobPlugin.InterstitialClosed += HideAdvBackGroundPanel;
+		AdMobPlugin.InterstitialFailedToLoad += HideAdvBackGroundPanel;
+		AdMobPlugin.InterstitialLeftApplication += HideAdvBackGroundPanel;
+		AdMobPlugin.InterstitialOpened += HideAdvBackGroundPanel;
 		
 	}//onEnable
 
@@ -1875,6 +1864,10 @@ public class GUImanager_script : MonoBehaviour
 	public void OnDisable() {
 
 		AdMobPlugin.InterstitialLoaded -= HandleInterstitialLoaded;
+		AdMobPlugin.InterstitialClosed -= HideAdvBackGroundPanel;
+		AdMobPlugin.InterstitialFailedToLoad -= HideAdvBackGroundPanel;
+		AdMobPlugin.InterstitialLeftApplication -= HideAdvBackGroundPanel;
+		AdMobPlugin.InterstitialOpened -= HideAdvBackGroundPanel;
 	}//OnDisable
 
 
@@ -1894,7 +1887,7 @@ public class GUImanager_script : MonoBehaviour
 	private void ShowAdvBackGroundPanel(){
 		AdvBackgroundPanel.gameObject.SetActive (true);
 		StopCoroutine ("LoadImageRotation");
-		StartCoroutine (LoadImageRotation());
+		StartCoroutine ("LoadImageRotation");
 	}
 
 	private void HideAdvBackGroundPanel(){

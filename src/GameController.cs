@@ -344,7 +344,7 @@ public class GameController : MonoBehaviour {
 
 		// Each shot object is written without its opening brace, so each entry depends on the JSON
 		// held in stringToPPStats and the pId line above it.
-		stringToPPStats = stringToPPStats + "\"dist\":"+ lastDistance.ToString() 
+		stringToPPStats = stringToPPStats + "\"dist\":"+ lastDistance.ToString(System.Globalization.CultureInfo.InvariantCulture) 
 			+ ",\"shot\":" + shotst + "}";
 
 

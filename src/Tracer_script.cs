@@ -116,10 +116,11 @@ public class Tracer_script : MonoBehaviour {
 			transform.Find("Tracer/Sphere").transform.eulerAngles = rotSphere;
 
 			if(TracerPinTAB.Length > 0){
-				// The distance is split evenly between pins. Example: 900 km over 9 pins is 100 km
-				// per step, so halfway through step 2 the label reads Lerp(200,300,0.5) = 250.
-				float oneStepDist = distance/(TracerPinTAB.Length);
-				distance_gui = Mathf.Lerp(oneStepDist*tracerStep, oneStepDist*(tracerStep+1), tracerTime);
+				// The distance is split evenly over the legs, one more than the pins. Example: 900 km
+				// over 8 pins is 100 km per leg, so halfway through step 1 the label reads
+				// Lerp(200,300,0.5) = 250.
+				float oneStepDist = distance/(TracerPinTAB.Length+1);
+				distance_gui = Mathf.Lerp(oneStepDist*(tracerStep+1), oneStepDist*(tracerStep+2), tracerTime);
 			}
 			else{
 				distance_gui = Mathf.Lerp(0, distance, tracerTime);

@@ -1,6 +1,6 @@
 /*
  * Touch camera for the globe. The camera sits at a local z offset under a parent, rotator, that
- * turns around the planet. Each FixedUpdate, two fingers pinch the camera along its forward axis
+ * turns around the planet. Each frame, two fingers pinch the camera along its forward axis
  * within a z band, and one finger sets the swipe velocity theSpeed and times the touch. A short,
  * still tap raycasts the globe, places ZoomPointGo and tweens in to that spot. After release
  * theSpeed decays, and it is applied as horizontal and vertical rotation, with the vertical kept
@@ -52,7 +52,7 @@ public class swipeCamera2 : MonoBehaviour
 		GUI.Label(new Rect(10, 370, 300, 30), "Touch0MagnitudeString = " + Touch0MagnitudeString);
     }
 
-    void FixedUpdate()
+    void Update()
     {
         if(rotator.localRotation.eulerAngles.x < 0) //czasem zostaje obrót nie wiadomo skąd, ten if przywraca rot x
         {
@@ -90,7 +90,8 @@ public class swipeCamera2 : MonoBehaviour
             if(Input.GetTouch(0).phase == TouchPhase.Moved)
             {
                 // Y is inverted for the vertical rotation. The lerp keeps mostly the new delta: t
-                // = deltaTime*lerpSpeed*0.05, e.g. 0.02*5*0.05 = 0.005, so 99.5% is new.
+                // = deltaTime*lerpSpeed*0.05, e.g. at 50 frames a second 0.02*5*0.05 = 0.005, so
+                // 99.5% is new.
                 theSpeed_temp = new Vector2(touch0DeltaPosition.x, -touch0DeltaPosition.y);
                 theSpeed = Vector2.Lerp(theSpeed_temp, theSpeed, Time.deltaTime * lerpSpeed * 0.05f);
                 TouchPhase0 = "moved";

@@ -684,7 +684,7 @@ public class swipeCamera3 : MonoBehaviour {
 			GameController statsToLogics = GameController_go.GetComponent<GameController> ();
 			// Appends an unterminated record that ends with a comma: the place id plus the pin's x
 			// and y euler angles under lat and lon.
-			statsToLogics.stringToPPStats = statsToLogics.stringToPPStats + "{\"id\":\""+  randPlace_pd.idString_short + "\",\"lat\":" + hitPoint_q.eulerAngles.x.ToString () + ",\"lon\":"+ hitPoint_q.eulerAngles.y.ToString () + "," ;
+			statsToLogics.stringToPPStats = statsToLogics.stringToPPStats + "{\"id\":\""+  randPlace_pd.idString_short + "\",\"lat\":" + hitPoint_q.eulerAngles.x.ToString (System.Globalization.CultureInfo.InvariantCulture) + ",\"lon\":"+ hitPoint_q.eulerAngles.y.ToString (System.Globalization.CultureInfo.InvariantCulture) + "," ;
 
 
 			FileLoader_go.GetComponent<FileLoader> ().CreateOnePointerPin (randCity_pd);

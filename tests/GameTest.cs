@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -9,14 +10,16 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Builds the scene the host builds, with its own PlayerPrefs file, an English system and a fixed
-/// random seed, and drives it with the host's commands. A test fails if a script threw.
+/// Builds the scene the host builds, with its own PlayerPrefs file, an English system with the
+/// invariant number format and a fixed random seed, and drives it with the host's commands. A test
+/// fails if a script threw.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
 	protected readonly string prefsFile = Path.Combine(Path.GetTempPath(), "globe-test-" + Guid.NewGuid() + ".txt");
 	readonly StringWriter console = new StringWriter();
 	readonly TextWriter stdout = Console.Out;
+	readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
 	protected GameTest()
 	{
@@ -24,6 +27,7 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("LC_ALL", null);
 		Environment.SetEnvironmentVariable("LC_MESSAGES", null);
 		Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Application.isMobilePlatform = false;
 		// The stats the game posts go to a closed local port, never out of this machine.
 		System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy("http://127.0.0.1:9");
@@ -35,6 +39,7 @@ public abstract class GameTest : IDisposable
 	public void Dispose()
 	{
 		Console.SetOut(stdout);
+		CultureInfo.CurrentCulture = culture;
 		File.Delete(prefsFile);
 		Assert.Empty(Engine.Errors);
 	}

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -24,8 +25,11 @@ public class JobTests : GameTest
 		Assert.True(Shown("MainPanel") && Shown("MP_allCat"));
 		Assert.All(Loader.PlacesDict.Values, p => Assert.NotNull(p.placePin));
 
+		// A Polish device writes numbers with a decimal comma; the data's coordinates still load.
 		Environment.SetEnvironmentVariable("LANG", "pl_PL.UTF-8");
+		CultureInfo.CurrentCulture = new CultureInfo("pl-PL");
 		Start();
+		Assert.Equal(52.23f, Loader.PlacesDict["cap--warsaw"].latitude);
 		Assert.Equal("Stolice", CategoryButtons()[0]);
 		Assert.Equal("Góry", CategoryButtons()[7]);
 	}
@@ -132,6 +136,7 @@ public class JobTests : GameTest
 		Do("wait 2");
 		Assert.False(Host.Find("AdvBackgroundPanel").activeSelf);
 		Assert.Contains("[ads] interstitial shown", Printed);
+		Assert.DoesNotContain("no interstitial to show", Printed);
 	}
 
 	[Fact]
@@ -194,6 +199,12 @@ public class JobTests : GameTest
 		Do("call GUImanager_GO Run2SecondBorders", "wait 5");
 		Near(0f, BordersTint.a, 0.03f);
 		Shoot();
+		Near(0.35f, BordersTint.a, 0.03f);
+
+		// A press while they show spends nothing and keeps the button free, and borders turned on
+		// as the next place fades them out stay shown.
+		Do("call GUImanager_GO ToggleBordersButton", "call GameCTR_GO FinishCheckPhase", "call GUImanager_GO ToggleBordersButton", "wait 2");
+		Assert.Equal("8", Text("PlayPanel/Text_borders"));
 		Near(0.35f, BordersTint.a, 0.03f);
 	}
 

@@ -9,7 +9,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 
@@ -254,6 +253,7 @@ namespace UnityEngine
 		{
 			foreach (var c in Engine.coroutines) if (c.owner == (object)this && c.methodName == methodName) c.done = true;
 		}
+		public void StopCoroutine(Coroutine routine) => routine.done = true;
 		public void StopAllCoroutines()
 		{
 			foreach (var c in Engine.coroutines) if (c.owner == (object)this) c.done = true;
@@ -282,7 +282,6 @@ namespace UnityEngine
 		/// <summary>Runs one frame: Starts, FixedUpdates, Updates, coroutines, then destroys.</summary>
 		public static void Step(float deltaTime)
 		{
-			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 			Time.deltaTime = deltaTime;
 			Time.now += deltaTime;
 			Time.frameCount++;
