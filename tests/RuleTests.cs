@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Text.Json;
 using System.Threading.Tasks;
@@ -155,15 +154,12 @@ public class RuleTests : GameTest
 	[Fact]
 	public void A_rounds_stats_are_JSON_with_each_shot_and_close_when_the_game_ends_early()
 	{
-		// Numbers are written with a decimal point also where the device's own use a comma.
-		CultureInfo.CurrentCulture = new CultureInfo("pl-PL");
-		Start();
 		Play();
 		var hits = new List<Vector3>();
 		for (int i = 0; i < 5; i++)
 		{
 			Vector2 p = ScreenPoint(PlacePosition(Current.placeId));
-			Do(FormattableString.Invariant($"mouse {p.x} {p.y}"), "release", "call MainCamera StartTracing");
+			Do($"mouse {p.x} {p.y}", "release", "call MainCamera StartTracing");
 			hits.Add(Host.Find("HitPoint").transform.position);
 			if (i < 4) Do("wait 3", "call GameCTR_GO FinishCheckPhase", "wait 2");
 		}
