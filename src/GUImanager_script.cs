@@ -896,7 +896,7 @@ public class GUImanager_script : MonoBehaviour
     {
         FileLoader_go.GetComponent<FileLoader>().UserRated();
 		RateMePanel.SetActive(false);
-        googleAnalytics.LogEvent("Rate Panel choice", "now", "alltimeRounds", (long)FileLoader_go.GetComponent<FileLoader>().GetRoundsPlayed_alltime());
+        googleAnalytics.LogEvent("Rate Panel choice", "now", "alltimeRounds", FileLoader_go.GetComponent<FileLoader>().GetRoundsPlayed_alltime());
         Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.app");
 
 
@@ -1542,7 +1542,7 @@ public class GUImanager_script : MonoBehaviour
             MP_oC_lev.SetActive(true);
             MP_oC_lev.transform.Find("Text_level").GetComponent<Text>().text = FileLoader_go.GetComponent<FileLoader>().GetMessagesDictVal("Level", choosenLanguage) + " " + (aO_level);
             // The slider shows theme points as a fraction of the current level's limit.
-            MP_oC_lev.transform.Find("Slider").GetComponent<Slider>().value = (float)FileLoader_go.GetComponent<FileLoader>().AllowedTTPattern[_iconname].themePoints / (float)FileLoader_go.GetComponent<FileLoader>().AllowedTTPattern[_iconname].levelLimitsTab[aO_level];
+            MP_oC_lev.transform.Find("Slider").GetComponent<Slider>().value = (float)FileLoader_go.GetComponent<FileLoader>().AllowedTTPattern[_iconname].themePoints / FileLoader_go.GetComponent<FileLoader>().AllowedTTPattern[_iconname].levelLimitsTab[aO_level];
             MP_oC_lev.transform.Find("Text_levelVal").GetComponent<Text>().text = (FileLoader_go.GetComponent<FileLoader>().AllowedTTPattern[choosenCategory].levelLimitsTab[aO_level] - FileLoader_go.GetComponent<FileLoader>().AllowedTTPattern[choosenCategory].themePoints).ToString() + " " + FileLoader_go.GetComponent<FileLoader>().GetMessagesDictVal("to Level", choosenLanguage) + " " + (aO_level + 1).ToString();
 
             MP_oC_lastBestStats.SetActive(true);

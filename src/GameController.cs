@@ -458,7 +458,7 @@ public class GameController : MonoBehaviour {
 	public int GetRoundNb_factor()
 	{
 		// Factor steps up every roundMultiFactor rounds: rounds 1-3 give 1, 4-6 give 2, 7 gives 3.
-		return Mathf.FloorToInt((float)(roundNb - 1) / (float)roundMultiFactor) + 1;
+		return Mathf.FloorToInt((float)(roundNb - 1) / roundMultiFactor) + 1;
 	}
 
 	public int GetRoundNb()

@@ -134,7 +134,7 @@ public class PlaceData{
 	{
 
 		// Running mean: average 300 over 2 shots plus a 600 shot gives (600+600)/3 = 400.
-		shootAvDist = (shootAvDist * (float)shootCount + _lastDist) / ((float)shootCount + 1);
+		shootAvDist = (shootAvDist * shootCount + _lastDist) / (shootCount + 1);
 
 		shootCount +=1;
 		PlayerPrefs.SetInt(idString_short + "_shootCount",shootCount);

@@ -489,7 +489,7 @@ public class swipeCamera3 : MonoBehaviour {
 	{
 		var eventDataCurrentPosition = new PointerEventData(EventSystem.current);
 		eventDataCurrentPosition.position = screenPosition;
-		var uiRaycastResultCache = ((Component)canvas).gameObject.GetComponent<GraphicRaycaster>();
+		var uiRaycastResultCache = canvas.gameObject.GetComponent<GraphicRaycaster>();
 		var raycastResults = new System.Collections.Generic.List<RaycastResult>();
 		uiRaycastResultCache.Raycast(eventDataCurrentPosition, raycastResults);
 		return raycastResults.Count > 0;
