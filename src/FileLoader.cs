@@ -480,12 +480,10 @@ public class FileLoader : MonoBehaviour {
 	/// </summary>
 	public void DeleteAllSimplePins(string _prevLang) {
 
-		string choosenLangShort = _prevLang;
-
 		foreach (KeyValuePair<string, Dictionary<int, List<PlaceLangData>> > themeDict
-				in PlacesLangDict[choosenLangShort]) {
-			foreach (KeyValuePair<int, List<PlaceLangData>> diffList in PlacesLangDict[choosenLangShort][themeDict.Key]) {
-				foreach (PlaceLangData one_CityData in PlacesLangDict[choosenLangShort][themeDict.Key][diffList.Key]) {
+				in PlacesLangDict[_prevLang]) {
+			foreach (KeyValuePair<int, List<PlaceLangData>> diffList in PlacesLangDict[_prevLang][themeDict.Key]) {
+				foreach (PlaceLangData one_CityData in PlacesLangDict[_prevLang][themeDict.Key][diffList.Key]) {
 					if (PlacesDict[one_CityData.placeId].placePin != null) {  // check if available
 						DeleteOneSimplePin(one_CityData);
 					}

@@ -336,11 +336,7 @@ public class GameController : MonoBehaviour {
 		distLeft = Mathf.RoundToInt(distLeft-lastDistance);
 
 
-		string shotst;
-
-		int sh = FileLoader_go.GetComponent<FileLoader>().PlacesDict[pId].GetShootCount();
-
-		shotst = sh.ToString();
+		string shotst = FileLoader_go.GetComponent<FileLoader>().PlacesDict[pId].GetShootCount().ToString();
 
 		// Each shot object is written without its opening brace, so each entry depends on the JSON
 		// held in stringToPPStats and the pId line above it.

@@ -155,9 +155,7 @@ public class swipeCamera3 : MonoBehaviour {
 			
 		}
 
-		float corsAngle =  cosAngle / 360 * 2 * Mathf.PI;
-
-		return corsAngle;
+		return cosAngle / 360 * 2 * Mathf.PI;
 	}
 
 	/// <summary>
@@ -173,9 +171,7 @@ public class swipeCamera3 : MonoBehaviour {
 		} else {
 
 		}
-		float fff = 1 - corsAngle / 108;
-
-		return fff ;
+		return 1 - corsAngle / 108;
 	}
 
 
@@ -610,11 +606,8 @@ public class swipeCamera3 : MonoBehaviour {
 	/// rotation that faces that point.
 	/// </summary>
 	void PlaceHitPoint(Ray _ray, RaycastHit _hit){
-		Quaternion tempZeroQ =  Quaternion.FromToRotation ( Vector3.up, hit.normal);
-		Vector3 tempZeroPos = hit.point;
-
-		HitPointGo.transform.position = tempZeroPos;
-		HitPointGo.transform.rotation = tempZeroQ;
+		HitPointGo.transform.position = hit.point;
+		HitPointGo.transform.rotation = Quaternion.FromToRotation ( Vector3.up, hit.normal);
 
 
 		futureRotatorRotation =  Quaternion.FromToRotation ( Vector3.back, hit.normal );
