@@ -259,7 +259,7 @@ public class Tracer_script : MonoBehaviour {
 	/// Arc length in km for the angle between the start and the current rotation; 90° gives about
 	/// 10007.5 km.
 	/// </summary>
-	float DetlaDistance(){
+	float DeltaDistance(){
 		float angle = Quaternion.Angle(startTracingRotation, deltaTracingRotation);
 		return 40030.176f * (angle / 360f);
 	}

@@ -485,9 +485,9 @@ public class swipeCamera3 : MonoBehaviour {
 	{
 		var eventDataCurrentPosition = new PointerEventData(EventSystem.current);
 		eventDataCurrentPosition.position = screenPosition;
-		var uiRaycastResultCache = canvas.gameObject.GetComponent<GraphicRaycaster>();
+		var graphicRaycaster = canvas.gameObject.GetComponent<GraphicRaycaster>();
 		var raycastResults = new System.Collections.Generic.List<RaycastResult>();
-		uiRaycastResultCache.Raycast(eventDataCurrentPosition, raycastResults);
+		graphicRaycaster.Raycast(eventDataCurrentPosition, raycastResults);
 		return raycastResults.Count > 0;
 	}
 
@@ -674,10 +674,10 @@ public class swipeCamera3 : MonoBehaviour {
 
 			Vector3 rotationCameraZoomTarget = new Vector3 (cord_rot_x, cord_rot_y, 0);
 
-			GameController statsToLogics = GameController_go.GetComponent<GameController> ();
+			GameController gameController = GameController_go.GetComponent<GameController> ();
 			// Appends an unterminated record that ends with a comma: the place id plus the pin's x
 			// and y euler angles under lat and lon.
-			statsToLogics.stringToPPStats = statsToLogics.stringToPPStats + "{\"id\":\""+  randPlace_pd.idString_short + "\",\"lat\":" + hitPoint_q.eulerAngles.x.ToString (System.Globalization.CultureInfo.InvariantCulture) + ",\"lon\":"+ hitPoint_q.eulerAngles.y.ToString (System.Globalization.CultureInfo.InvariantCulture) + "," ;
+			gameController.stringToPPStats = gameController.stringToPPStats + "{\"id\":\""+  randPlace_pd.idString_short + "\",\"lat\":" + hitPoint_q.eulerAngles.x.ToString (System.Globalization.CultureInfo.InvariantCulture) + ",\"lon\":"+ hitPoint_q.eulerAngles.y.ToString (System.Globalization.CultureInfo.InvariantCulture) + "," ;
 
 
 			FileLoader_go.GetComponent<FileLoader> ().CreateOnePointerPin (randCity_pd);
