@@ -338,8 +338,7 @@ public class GameController : MonoBehaviour {
 
 		string shotst = FileLoader_go.GetComponent<FileLoader>().PlacesDict[pId].GetShootCount().ToString();
 
-		// Each shot object is written without its opening brace, so each entry depends on the JSON
-		// held in stringToPPStats and the pId line above it.
+		// Closes the shot object that swipeCamera3.StartTracing opened with its id, lat and lon.
 		stringToPPStats = stringToPPStats + "\"dist\":"+ lastDistance.ToString(System.Globalization.CultureInfo.InvariantCulture) 
 			+ ",\"shot\":" + shotst + "}";
 
