@@ -205,9 +205,9 @@ public class Tracer_script : MonoBehaviour {
 	void FillTracerPinTab(Quaternion from_rot_q, Quaternion to_rot_q){
 		// Pin count is floor(angle/deltaALFA). Example: 10° at 1.8° gives 5 pins placed at 1.8°,
 		// 3.6° … 9°. RotateTowards never goes past to_rot_q.
-		int num = Mathf.FloorToInt (tracerMoveAngle / deltaALFA);
-		TracerPinTAB = new GameObject[num];
-		for(int i=0;i < num;i++){
+		int pinCount = Mathf.FloorToInt (tracerMoveAngle / deltaALFA);
+		TracerPinTAB = new GameObject[pinCount];
+		for(int i=0;i < pinCount;i++){
 			GameObject tmp_pin = (GameObject)Instantiate(TracerPinPRFB, Vector3.zero, Quaternion.identity);
 			tmp_pin.transform.Find("TracerCapsule").gameObject.SetActive(false);
 			tmp_pin.transform.rotation = Quaternion.RotateTowards(from_rot_q, to_rot_q, (i + 1) * deltaALFA);
