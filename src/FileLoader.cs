@@ -653,16 +653,16 @@ public class FileLoader : MonoBehaviour {
 				for (int j = 0; j < N[item.Key]["themes"][i]["places"].Count; j++) {
 					string _tempLang = item.Key;
 					string _tempTheme = N[item.Key]["themes"][i]["name"].Value.ToString();
-					string _tempIconStatus = N[item.Key]["themes"][i]["icon"].Value.ToString();
+					string _tempThemeIcon = N[item.Key]["themes"][i]["icon"].Value.ToString();
 					string _tempPlaceName = N[item.Key]["themes"][i]["places"][j]["name"].Value.ToString();
 					string _tempID = N[item.Key]["themes"][i]["places"][j]["id"].Value.ToString();
 					string _tempExtra = N[item.Key]["themes"][i]["places"][j]["extra"].Value.ToString();
 					int _tempDiff = N[item.Key]["themes"][i]["places"][j]["diff"].AsInt;
 
-					PlaceLangData tempTicket = new PlaceLangData(_tempLang, _tempTheme, _tempIconStatus,
+					PlaceLangData tempPlaceLangData = new PlaceLangData(_tempLang, _tempTheme, _tempThemeIcon,
 											_tempPlaceName, _tempID, _tempExtra, _tempDiff);
 					PlacesLangDict[item.Key][N[item.Key]["themes"][i]["name"].Value.ToString()]
-						[N[item.Key]["themes"][i]["places"][j]["diff"].AsInt].Add(tempTicket);
+						[N[item.Key]["themes"][i]["places"][j]["diff"].AsInt].Add(tempPlaceLangData);
 				}
 			}
 		}
